@@ -340,7 +340,9 @@ namespace NtdSample
 				sb.Replace("<br>", "\r\n");
 				sb.Replace("</tr>", "\r\n");
 				sb.Replace("<hr>", "-------------------------\n");
-				// --- 文字参照を文字へ変換
+				// Webページのテキスト化
+				sb = new StringBuilder(ConvWebPage(sb.ToString()));
+				// --- 文字参照を文字へ変換（< と > がタグとして削除されないよう、テキスト化の後で行う）
 				sb.Replace("&nbsp;", " ");
 				sb.Replace("&gt;", ">");
 				sb.Replace("&lt;", "<");
@@ -349,8 +351,7 @@ namespace NtdSample
 				WebPage wp = new WebPage();
 				// LinkData holds the URL attached to the whole label text when the form loads.
 				wp.urlText = e.Link.LinkData.ToString();
-				// Webページのテキスト化
-				wp.pageText = ConvWebPage(sb.ToString());
+				wp.pageText = sb.ToString();
 				// Show is modeless, so the viewer stays open independently of this dialog.
 				wp.Show();
 

@@ -553,13 +553,11 @@ namespace NtdSample
 			// 総マス数分の2次元char配列を生成
 			char[,] bunshomatrix = new char[xCount, yCount];
 			char c = ' ';
-			// The start indices are taken from the controls, not from the xCount and yCount
-			// arguments, so callers must pass the same values shown in numHorz and numVert.
-			int startX = (int)this.numHorz.Value - 1;
-			int startY = (int)this.numVert.Value - 1;
+			int startX = xCount - 1;
+			int startY = yCount - 1;
 			
-			// Columns fill from the right: X starts at the last index (numHorz - 1) and counts
-			// down, while Y runs from top row 0 to numVert - 1.
+			// Columns fill from the right: X starts at the last index (xCount - 1) and counts
+			// down, while Y runs from top row 0 to yCount - 1.
 			int X = startX;
 			int Y = 0;
 			string resulttable = "";
@@ -616,7 +614,7 @@ namespace NtdSample
 				{
 					Y = 0;
 					X--;
-					// A full grid of numHorz by numVert cells becomes one table. The matrix is
+					// A full grid of xCount by yCount cells becomes one table. The matrix is
 					// reused for the next page, so later pages overwrite old cells in place.
 					if (X < 0)		// 1列分終了
 					{
