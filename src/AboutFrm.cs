@@ -333,6 +333,7 @@ namespace NtdSample
 				// Webページを閉じる
 				sr.Close();
 				st.Close();
+				wres.Close();
 
 				// --- 余分な改行やタグを削除
 				sb.Replace("\r", "");
@@ -359,6 +360,11 @@ namespace NtdSample
             {
 				MessageBox.Show("セキュリティ違反が発生しました！\n\n" 
 					+ "同一サイトからのリンク呼び出しではない可能性があります。", 
+					"警告", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+			} catch (WebException ex)
+            {
+				// サイトに接続できない、またはエラーが返された
+				MessageBox.Show("Webページを取得できませんでした。\n\n" + ex.Message, 
 					"警告", MessageBoxButtons.OK, MessageBoxIcon.Warning);
 			}
 

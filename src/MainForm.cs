@@ -460,7 +460,10 @@ namespace NtdSample
 			}
 			finally
 			{
-				writer.Close();
+				if (writer != null)
+				{
+					writer.Close();
+				}
 			}
 			isoStore2.Dispose();
 			isoStore2.Close();
@@ -526,6 +529,11 @@ namespace NtdSample
 					this.checkAllPage.Checked = Boolean.Parse(reader.ReadLine());
 				}
 				catch (IsolatedStorageException)
+				{
+				}
+				// A file cut short by a failed save has lines missing; the values not read keep
+				// their defaults.
+				catch (ArgumentNullException)
 				{
 				}
 				finally
@@ -825,6 +833,16 @@ namespace NtdSample
 						break;
 					case '～':
 						resultString += "∫";
+						break;
+					// Characters that HTML reads as markup are written as entities.
+					case '&':
+						resultString += "&amp;";
+						break;
+					case '<':
+						resultString += "&lt;";
+						break;
+					case '>':
+						resultString += "&gt;";
 						break;
 					default:
 						resultString += strPrev[i];

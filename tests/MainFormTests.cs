@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.IO.IsolatedStorage;
 using System.Text.RegularExpressions;
+using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
@@ -25,6 +28,11 @@ namespace NtdSample.Tests
 				Assert.Equal("┐", rows[0][18]);
 				Assert.Equal("い", rows[1][18]);
 				Assert.Equal("&nbsp;", rows[0][17]);
+
+				List<string[]> marks = Reach.Cells(form.ConvertText("<&>", 1, 3));
+				Assert.Equal(new[] { "&lt;" }, marks[0]);
+				Assert.Equal(new[] { "&amp;" }, marks[1]);
+				Assert.Equal(new[] { "&gt;" }, marks[2]);
 			}
 		}
 
@@ -66,6 +74,31 @@ namespace NtdSample.Tests
 				Assert.Equal(3, Reach.Field<NumericUpDown>(next, "numHorz").Value);
 				Assert.True(Reach.Field<CheckBox>(next, "checkAllPage").Checked);
 			}
+
+			// A settings file left empty by a failed save, in the program's own store (kept per
+			// assembly), keeps the designer defaults. Mono hands an exception thrown in Load to
+			// Application.ThreadException.
+			using (IsolatedStorageFile store = IsolatedStorageFile.GetStore(IsolatedStorageScope.User | IsolatedStorageScope.Domain | IsolatedStorageScope.Assembly, AppDomain.CurrentDomain.Evidence, null, typeof(MainForm).Assembly.Evidence, null))
+			{
+				new IsolatedStorageFileStream("ntdsample.dat", FileMode.Create, store).Close();
+			}
+			Exception loadFailure = null;
+			ThreadExceptionEventHandler record = (sender, e) => loadFailure = e.Exception;
+			Application.ThreadException += record;
+			try
+			{
+				using (MainForm next = new MainForm())
+				{
+					next.Show();
+
+					Assert.Equal(20, Reach.Field<NumericUpDown>(next, "numVert").Value);
+				}
+			}
+			finally
+			{
+				Application.ThreadException -= record;
+			}
+			Assert.Null(loadFailure);
 		}
 	}
 }
