@@ -378,8 +378,8 @@ namespace NtdSample
 			if (this.textBoxPrev.Text.Length > 0)
 			{
 				// The default button is No, so pressing Enter keeps the existing text.
-				DialogResult i = MessageBox.Show("すでにテキストが入力されています。\nほかのファイルを開くと削除されますが、よろしいでしょうか？", "確認", MessageBoxButtons.YesNo, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2);
-				if (i.Equals(DialogResult.No))
+				DialogResult answer = MessageBox.Show("すでにテキストが入力されています。\nほかのファイルを開くと削除されますが、よろしいでしょうか？", "確認", MessageBoxButtons.YesNo, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2);
+				if (answer.Equals(DialogResult.No))
 				{
 					return;
 				}
@@ -390,23 +390,23 @@ namespace NtdSample
 			dlg.Filter = "テキスト ファイル (*.txt)|*.txt|すべてのファイル (*.*)|*.*";
 			if (dlg.ShowDialog() == DialogResult.OK)
 			{
-				Stream input1 = dlg.OpenFile();
-				StreamReader su = new StreamReader(input1, System.Text.Encoding.Default);
-				string st;
-				StringBuilder sb1 = new StringBuilder("");
-				while((st = su.ReadLine()) != null)
+				Stream input = dlg.OpenFile();
+				StreamReader reader = new StreamReader(input, System.Text.Encoding.Default);
+				string line;
+				StringBuilder sb = new StringBuilder("");
+				while((line = reader.ReadLine()) != null)
 				{
 					// ReadLine strips line endings, so each line is rejoined with CRLF. The last
 					// line also ends with a break, and ConvertText turns that into a blanked
 					// column.
-					sb1.Append(st + "\r\n");
+					sb.Append(line + "\r\n");
 				
 				}
-				su.Close();
-				input1.Close();
+				reader.Close();
+				input.Close();
 				// A tab becomes two ideographic spaces so it takes up two cells in the grid.
-				sb1.Replace("\t", "\u3000\u3000");
-				this.textBoxPrev.Text = sb1.ToString();
+				sb.Replace("\t", "\u3000\u3000");
+				this.textBoxPrev.Text = sb.ToString();
 			}
 			this.Cursor = oldCursor;
 		}
@@ -420,35 +420,35 @@ namespace NtdSample
 			}
 			if (this.textBoxPost.Text.Length > 0)
 			{
-				DialogResult i = MessageBox.Show("変換後のデータが残っています。\nほかのファイルを開くと削除されますが、よろしいでしょうか？", "確認", MessageBoxButtons.YesNo, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2);
-				if (i.Equals(DialogResult.No))
+				DialogResult answer = MessageBox.Show("変換後のデータが残っています。\nほかのファイルを開くと削除されますが、よろしいでしょうか？", "確認", MessageBoxButtons.YesNo, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2);
+				if (answer.Equals(DialogResult.No))
 				{
 					return;
 				}
 			}
-			IsolatedStorageFile isoStore2 = IsolatedStorageFile.GetUserStoreForDomain();
+			IsolatedStorageFile isoStore = IsolatedStorageFile.GetUserStoreForDomain();
 			try
 			{
 				// With the file name used as the pattern, this returns an entry only if the
 				// settings file exists.
-				if (isoStore2.GetFileNames(strIsoStoreFile).Length > 0)
+				if (isoStore.GetFileNames(strIsoStoreFile).Length > 0)
 				{
 					// The file is deleted first because CreateNew below throws if it already
 					// exists.
-					isoStore2.DeleteFile(strIsoStoreFile);
+					isoStore.DeleteFile(strIsoStoreFile);
 				}
 			}
 			catch (IsolatedStorageException)
 			{
-				isoStore2.Dispose();
-				isoStore2.Close();
+				isoStore.Dispose();
+				isoStore.Close();
 				return;
 			}
 			StreamWriter writer = null;
 		    try
 			{
-				IsolatedStorageFileStream isoStream2 = new IsolatedStorageFileStream(strIsoStoreFile, FileMode.CreateNew , FileAccess.Write , isoStore2);
-				writer = new StreamWriter(isoStream2);
+				IsolatedStorageFileStream isoStream = new IsolatedStorageFileStream(strIsoStoreFile, FileMode.CreateNew , FileAccess.Write , isoStore);
+				writer = new StreamWriter(isoStream);
 				// The order of the values (rows, columns, whole-page flag) must match the order
 				// MainForm_Load reads them back.
 				writer.WriteLine(this.numVert.Value.ToString());
@@ -465,8 +465,8 @@ namespace NtdSample
 					writer.Close();
 				}
 			}
-			isoStore2.Dispose();
-			isoStore2.Close();
+			isoStore.Dispose();
+			isoStore.Close();
 
 			System.Windows.Forms.Cursor oldCursor = this.Cursor;
 			this.Cursor = Cursors.WaitCursor;
@@ -505,8 +505,8 @@ namespace NtdSample
 			// and Yes continues with the same code path.
 			if (sz.Equals(SecurityZone.MyComputer) || sz.Equals(SecurityZone.NoZone))
 			{
-				DialogResult i = MessageBox.Show("本アプリケーションはノータッチ デプロイメント専用のアプリケーションです。\n\n現在の" + sz.ToString() + "ゾーンからの使用は想定されていません。\nInternetゾーンまたはIntranetゾーンでご利用ください。\n\nこのまま強制的に起動しますか？", "起動確認", MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
-				if (i.Equals(DialogResult.No))
+				DialogResult answer = MessageBox.Show("本アプリケーションはノータッチ デプロイメント専用のアプリケーションです。\n\n現在の" + sz.ToString() + "ゾーンからの使用は想定されていません。\nInternetゾーンまたはIntranetゾーンでご利用ください。\n\nこのまま強制的に起動しますか？", "起動確認", MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
+				if (answer.Equals(DialogResult.No))
 				{
 					this.Close();
 				}
@@ -517,11 +517,11 @@ namespace NtdSample
 			// defaults of 20 by 20 and unchecked stay.
 			if (isoStore.GetFileNames(strIsoStoreFile).Length != 0)
 			{
-				IsolatedStorageFileStream isoStream2 = new IsolatedStorageFileStream(strIsoStoreFile, FileMode.Open, FileAccess.Read, isoStore);
+				IsolatedStorageFileStream isoStream = new IsolatedStorageFileStream(strIsoStoreFile, FileMode.Open, FileAccess.Read, isoStore);
 				StreamReader reader = null;
 				try
 				{
-					reader = new StreamReader(isoStream2);
+					reader = new StreamReader(isoStream);
 					// Decimal.Parse reads the text written by Decimal.ToString. Assigning a value
 					// below the control's Minimum of 1 throws.
 					this.numVert.Value = Decimal.Parse(reader.ReadLine());
