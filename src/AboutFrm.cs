@@ -261,10 +261,8 @@ namespace NtdSample
 				+ "【.NET Frameworkのバージョン】　{5}\r\n";
 			// Arguments follow placeholders {0} to {5}: zone, site, base directory, executable
 			// path, config file, runtime version.
-			string strEdit = String.Format(strConsole, zone.ToString(), siteName, 
+			textBox1.Text = String.Format(strConsole, zone.ToString(), siteName, 
 				baseDir, Application.ExecutablePath, configPath, System.Environment.Version);
-
-			textBox1.Text = strEdit;
 
 			// 参照しているコンポーネント情報の表示
 			AssemblyName[] asmNameLst = myAsm.GetReferencedAssemblies();

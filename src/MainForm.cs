@@ -499,8 +499,7 @@ namespace NtdSample
 		private void MainForm_Load(object sender, System.EventArgs e)
 		{
 			string base_dir = AppDomain.CurrentDomain.BaseDirectory;
-			Zone z = Zone.CreateFromUrl(base_dir);
-			SecurityZone sz = z.SecurityZone;
+			SecurityZone sz = Zone.CreateFromUrl(base_dir).SecurityZone;
 			// Running from the local machine only raises a warning. Answering No closes the form,
 			// and Yes continues with the same code path.
 			if (sz.Equals(SecurityZone.MyComputer) || sz.Equals(SecurityZone.NoZone))
@@ -664,7 +663,6 @@ namespace NtdSample
 		//  マス目状データを表形式に
 		public string MakeTable(char[,] matrix, int xCount, int yCount)
 		{
-			string temp = "";
 			string result = "<table border=\"0\" cellspacing=\"0\" cellpadding=\"0\">\r\n";
 			// ↓各行
 			for (int j=0; j<yCount; j++)
@@ -673,11 +671,9 @@ namespace NtdSample
 				for (int i=0; i<xCount; i++)
 				{
 					// ↓各列
-					temp = "";
 					// Each cell holds exactly one char. ChangeTextDirection may still expand it to
 					// several output characters or an entity.
-					temp += matrix[i, j];
-					result += "<td width=\"40\" height=\"10\" align=\"center\" valign=\"middle\">" + this.ChangeTextDirection(temp) + "</td>";
+					result += "<td width=\"40\" height=\"10\" align=\"center\" valign=\"middle\">" + this.ChangeTextDirection(matrix[i, j].ToString()) + "</td>";
 				}
 				result += "\r\n  </tr>\r\n";
 			}
