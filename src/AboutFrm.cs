@@ -323,8 +323,8 @@ namespace NtdSample
                     {
 						break;
 					}
-					// Lines are rejoined with CRLF only so that line 332 can remove them
-					// uniformly.
+					// Lines are rejoined with CRLF only so that the replacements below can remove
+					// them uniformly.
 					sb.Append(str + "\r\n");
 				}
 
@@ -391,8 +391,9 @@ namespace NtdSample
 				// 見つからないなら残りの文字列を格納して終了
 				if(n1 == -1)
                 {
-					// An unterminated comment ends the loop at line 392 with nothing after its
-					// "<!--" copied, so the rest of the text from that marker is dropped.
+					// An unterminated comment ends the loop where no "-->" is found below, with
+					// nothing after its "<!--" copied, so the rest of the text from that marker is
+					// dropped.
 					body = src.Substring(n2, size-n2);
 					sb1.Append(body);
 					break;
@@ -450,20 +451,20 @@ namespace NtdSample
 			//==================================================
 			// 各種HTMLタグ<             >を削除
 			//==================================================
-			Boolean flg = false;
+			Boolean inTag = false;
 			char c;
 
 			StringBuilder sb = new StringBuilder("");
 			for(int n = 0; n < src.Length; n++)
             {
 				c = src[n];
-				// While flg is true the scan is inside a tag, so everything from '<' through the
+				// While inTag is true the scan is inside a tag, so everything from '<' through the
 				// next '>' is dropped. A '<' with no later '>' drops the rest of the text.
-				if (flg == false)
+				if (inTag == false)
                 {
 					if (c == '<')
                     {
-						flg = true;
+						inTag = true;
 					} else
                     {
 						sb.Append(c);
@@ -472,7 +473,7 @@ namespace NtdSample
                 {
 					if (c == '>')
                     {
-						flg = false;
+						inTag = false;
 					}
 				}
 			}
